@@ -80,6 +80,8 @@ namespace AutoKey
 
         public void setActiveFilePath(String path, String loopCount)
         {
+            lastComandList = path;
+            activeloopCount = loopCount;
             File.WriteAllText("config.bin", path + "\r\n" + loopCount + "\r\n" + fileEncryptKey + "\r\n" + defaultInterval + "\r\n");
         }
 
