@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Configuration;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
@@ -34,7 +35,7 @@ namespace AutoKey
         {
             try
             {
-                WebResponse response = WebRequest.Create("https://dalretec.com/autoclick_activate.php?key=" + maskedTextBox1.Text + "&ref=" +  this.global.macAddress + "&ver=" + Application.ProductVersion).GetResponse();
+                WebResponse response = WebRequest.Create(ConfigurationManager.AppSettings["activateUrl"] + "?key=" + maskedTextBox1.Text + "&ref=" +  this.global.macAddress + "&ver=" + Application.ProductVersion).GetResponse();
                 StreamReader streamReader = new StreamReader(response.GetResponseStream());
                 string text = streamReader.ReadToEnd();
                 if (text == this.global.MD5Hash(this.global.macAddress + "ACTIVATION_SALT_PLACEHOLDER"))

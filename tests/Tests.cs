@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -65,5 +66,62 @@ public class Tests : IDisposable
         GlobalClass global = new GlobalClass();
         Assert.Equal("900150983cd24fb0d6963f7d28e17f72", global.MD5Hash("abc"));
         Assert.Equal("E+IoVn6CSfzlMzfyXXlw3jvWirJlNCTHuPn9BeM8rt8=", global.sha256_hash("abc"));
+    }
+
+    // Types a key into the dialog and clicks Activate; a timer closes the message box that follows.
+    private static void Activate(Form3 form)
+    {
+        form.Show();
+        form.Controls.OfType<MaskedTextBox>().Single().Text = "1234567812345678";
+        Timer timer = new Timer { Interval = 300 };
+        timer.Tick += (sender, e) =>
+        {
+            Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => !(f is Form3));
+            if (box != null)
+            {
+                box.Close();
+            }
+        };
+        timer.Start();
+        form.Controls.OfType<Button>().Single().PerformClick();
+        timer.Stop();
+    }
+
+    [Fact]
+    public void LicenceServerRefusesKey()
+    {
+        string script = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "licence_server.py");
+        ProcessStartInfo start = new ProcessStartInfo("python3", "\"" + script + "\"") { UseShellExecute = false, RedirectStandardOutput = true };
+        using (Process server = Process.Start(start))
+        {
+            try
+            {
+                Assert.Equal("listening", server.StandardOutput.ReadLine());
+                Form3 form = new Form3();
+                string config = File.ReadAllText("config.bin");
+                Activate(form);
+                Assert.True(form.IsDisposed);
+                Assert.Equal(config, File.ReadAllText("config.bin"));
+                Assert.False(form.global.activated);
+            }
+            finally
+            {
+                server.Kill();
+                server.WaitForExit();
+            }
+        }
+    }
+
+    [Fact]
+    public void ActivationOfflineKeepsDialogOpen()
+    {
+        using (Form3 form = new Form3())
+        {
+            string config = File.ReadAllText("config.bin");
+            Activate(form);
+            Assert.False(form.IsDisposed);
+            Assert.True(form.Visible);
+            Assert.Equal(config, File.ReadAllText("config.bin"));
+        }
     }
 }
