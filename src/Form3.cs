@@ -35,23 +35,25 @@ namespace AutoKey
         {
             try
             {
-                WebResponse response = WebRequest.Create(ConfigurationManager.AppSettings["activateUrl"] + "?key=" + maskedTextBox1.Text + "&ref=" +  this.global.macAddress + "&ver=" + Application.ProductVersion).GetResponse();
-                StreamReader streamReader = new StreamReader(response.GetResponseStream());
-                string text = streamReader.ReadToEnd();
-                if (text == this.global.MD5Hash(this.global.macAddress + "ACTIVATION_SALT_PLACEHOLDER"))
+                using (WebResponse response = WebRequest.Create(ConfigurationManager.AppSettings["activateUrl"] + "?key=" + maskedTextBox1.Text + "&ref=" +  this.global.macAddress + "&ver=" + Application.ProductVersion).GetResponse())
+                using (StreamReader streamReader = new StreamReader(response.GetResponseStream()))
                 {
-                    this.global.setfileEncryptKey(this.global.localEncryptKey); this.global.activated = true;
-                    MessageBox.Show("Activated. Thank you for support us.\r\n Please restart application");
-                    Enumerable.Single(Enumerable.OfType<Form1>(Application.OpenForms)).hideActivateForm();
-                    base.Close();
+                    string text = streamReader.ReadToEnd();
+                    if (text == this.global.MD5Hash(this.global.macAddress + "ACTIVATION_SALT_PLACEHOLDER"))
+                    {
+                        this.global.setfileEncryptKey(this.global.localEncryptKey); this.global.activated = true;
+                        MessageBox.Show("Activated. Thank you for support us.\r\n Please restart application");
+                        Enumerable.Single(Enumerable.OfType<Form1>(Application.OpenForms)).hideActivateForm();
+                        base.Close();
+                    }
+                    else
+                    {
+                        MessageBox.Show("Invalid activate key");
+                        base.Close();
+                    }
+                    streamReader.Close();
+                    response.Close();
                 }
-                else
-                {
-                    MessageBox.Show("Invalid activate key");
-                    base.Close();
-                }
-                streamReader.Close();
-                response.Close();
             }
             catch (Exception ex)
             {

@@ -132,7 +132,7 @@ namespace AutoKey
 
         public void speak(String text)
         {
-            synthesizer = new SpeechSynthesizer();
+            if (synthesizer == null) synthesizer = new SpeechSynthesizer();
 
             synthesizer.Volume = 100;
             synthesizer.Rate = -2;
