@@ -43,7 +43,7 @@ namespace AutoKey
                     {
                         this.global.setfileEncryptKey(this.global.localEncryptKey); this.global.activated = true;
                         MessageBox.Show("Activated. Thank you for support us.\r\n Please restart application");
-                        Enumerable.Single(Enumerable.OfType<Form1>(Application.OpenForms)).hideActivateForm();
+                        Application.OpenForms.OfType<Form1>().Single().hideActivateForm();
                         base.Close();
                     }
                     else
