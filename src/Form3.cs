@@ -51,8 +51,6 @@ namespace AutoKey
                         MessageBox.Show("Invalid activate key");
                         base.Close();
                     }
-                    streamReader.Close();
-                    response.Close();
                 }
             }
             catch (Exception ex)
