@@ -18,7 +18,7 @@ namespace AutoKey
         public String macAddress = "";
         public bool activated = false;
 
-        private System.Speech.Synthesis.SpeechSynthesizer synthesizer;
+        private SpeechSynthesizer synthesizer;
 
 
         public void loadConfig()
